@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class mbvQuestStatus : MonoBehaviour
+{
+    public int ccvQuestStatus;
+}
+
+public class QuestStatus
+{
+    public const int STARTED = 1;
+}
