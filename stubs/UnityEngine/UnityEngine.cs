@@ -49,7 +49,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T();
-            component.name = name;
             component.gameObject = this;
             component.transform = transform == null ? component as Transform : transform;
             components.Add(component);
