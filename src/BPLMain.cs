@@ -229,7 +229,7 @@ public class BPLMain
         }
         if (_BasePointLevelId >= 3 && _unitKindId == UnitKinds.HELI_1)
         {
-            rv = 1 + Random.Range(0, 1);
+            rv = 1 + Random.Range(0, 2);
         }
         if (_BasePointLevelId >= 6 && _unitKindId == UnitKinds.HELI_1)
         {

@@ -68,9 +68,6 @@ public class MapMain {
                         itemDirIndex    = map_get8_NearIndex (ppTargetX,ppTargetZ,lngSourceX,lngSourceZ);
                         
                         if (itemDirIndex == -1){
-                            if (arrSp1.Count > 0){
-                                arrSp1.RemoveAt (arrSp1.Count - 1);
-                            }
                             if (arrSp1.Count == 0){
                                 lrSp1Loop   = false;
                                 lrVal       = false;
@@ -79,6 +76,7 @@ public class MapMain {
                                 CellChecked itemCheckedNode = arrSp1 [arrSp1.Count - 1] as CellChecked;
                                 lngSourceX      = itemCheckedNode.cellX;
                                 lngSourceZ      = itemCheckedNode.cellZ;
+                                arrSp1.RemoveAt (arrSp1.Count - 1);
                             }
                         }
                     }
@@ -169,7 +167,7 @@ public class MapMain {
             lngGridX = itemNode.x;
             lngGridZ = itemNode.z;
             
-            if(lngidxLoop == 400){
+            if(lngidxLoop == 2000){
                 lngInfiniteLoop = false;
             }
             lngidxLoop += 1;

@@ -331,6 +331,7 @@ public class GameTests
             Assert.True(theMapMain.map_ShortestPath_1_FillFullPath(0, -155, 0, -150, 1)); // occupied: ends beside it
             Assert.Contains("genArray 1", log.ToString());
             Assert.False(theMapMain.map_ShortestPath_1_FillFullPath(0, -175, 10, -170, 1));
+            Assert.True(theMapMain.map_ShortestPath_1_FillFullPath(9, -170, 20, -170, 1)); // first step into the pocket: back out
         }
         finally
         {
