@@ -173,7 +173,7 @@ public class MapMain {
             lngidxLoop += 1;
         }
         ArrayList itemArray = new ArrayList();
-        itemArray.Add (arrSp2[0] as CellChecked );
+        itemArray.Add (arrSp2[0]);
         int itemdat1        = 0;
         int itemRealDat     = 0;
         int itemSecondDat   = 0;
@@ -323,7 +323,7 @@ public class MapMain {
     /* ****************************************************** /*/   
     
     public void updateCellPos(GameObject goItem){
-        mbvCore itemCore = goCore.GetComponent< mbvCore>() as mbvCore;
+        mbvCore itemCore = goCore.GetComponent< mbvCore>();
         
         if (  itemCore.isUnit (goItem)){
                  
@@ -340,7 +340,7 @@ public class MapMain {
     //return 1 = PLAYER OR ENEMY
     
     public int map_getCellStatus(int ppCellX, int ppCellZ){
-        mbvCore itemCore = goCore.GetComponent< mbvCore>() as mbvCore;
+        mbvCore itemCore = goCore.GetComponent< mbvCore>();
         
         GameObject[] itemAry    = GameObject.FindObjectsOfType (typeof (GameObject)) as GameObject[];
         foreach(GameObject item in itemAry){
