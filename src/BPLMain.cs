@@ -41,7 +41,7 @@ public class BPLMain
 
     public void addBasePointLevel(bool _isFirst, int ppBasePointLevelCount, bool _isFromSaveData)
     {
-        int BasePointTypeId = 1;
+        int BasePointTypeId = UnitKinds.TANK_1;
         int BasePointMaxUnitCount = 1;
 
         // calc vecStartPos
@@ -118,7 +118,7 @@ public class BPLMain
                 }
                 if (k == vvSEI)
                 {
-                    BasePointTypeId = 4;
+                    BasePointTypeId = UnitKinds.DRONE_1;
                     BasePointMaxUnitCount = 10;
                     ccvCurX = scrCore.theEnvMain.ccvSegWidth + 38;
                     vvZPosPlus = 8;
