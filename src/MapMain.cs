@@ -121,23 +121,23 @@ public class MapMain {
         int lngGridX        = ppTargetX;
         int lngGridZ        = ppTargetZ;
         
-        int lngContinueLoop = -1;
-        bool lngInfiniteLoop= true;
+        int itemDirIndex    = -1;
+        bool lrSp2Loop      = true;
         
         int lngIndexExistSp  = -1;
         
         CellChecked itemNodeFirstAdd = new CellChecked (lngGridX,lngGridZ,false);
         arrSp2.Add (itemNodeFirstAdd);
         
-        while( (lngGridX != ppSourceX || lngGridZ != ppSourceZ) && lngInfiniteLoop ) {
-            lngContinueLoop = -1;
+        while( (lngGridX != ppSourceX || lngGridZ != ppSourceZ) && lrSp2Loop ) {
+            itemDirIndex = -1;
             bool itemIsTargetBacked = false;
-            while (lngContinueLoop == -1){
+            while (itemDirIndex == -1){
                 
                 //Get NearTarget Index
-                lngContinueLoop = map_get8_NearIndexForSp1 (lngGridX,lngGridZ, ppSourceX,ppSourceZ);
+                itemDirIndex = map_get8_NearIndexForSp1 (lngGridX,lngGridZ, ppSourceX,ppSourceZ);
 
-                if (lngContinueLoop == -1){
+                if (itemDirIndex == -1){
                     arrSp2.RemoveAt (arrSp2.Count - 1);
                     
                     CellChecked itemCheckedNode = arrSp2 [arrSp2.Count - 1] as CellChecked;
@@ -152,7 +152,7 @@ public class MapMain {
                 }
             }
             //Get NearTarget Position
-            CellNode itemNode   = map_get8_Cell_ByDirIndex (lngContinueLoop,lngGridX,lngGridZ);
+            CellNode itemNode   = map_get8_Cell_ByDirIndex (itemDirIndex,lngGridX,lngGridZ);
             
             lngIndexExistSp     = map_ExistOnSp1 (lngGridX,lngGridZ);
             if (lngIndexExistSp > -1){
@@ -168,48 +168,48 @@ public class MapMain {
             lngGridZ = itemNode.z;
             
             if(lngidxLoop == 2000){
-                lngInfiniteLoop = false;
+                lrSp2Loop = false;
             }
             lngidxLoop += 1;
         }
         ArrayList itemArray = new ArrayList();
         itemArray.Add (arrSp2[0]);
-        int itemdat1        = 0;
-        int itemRealDat     = 0;
-        int itemSecondDat   = 0;
+        int itemIndex       = 0;
+        int itemDirectDist  = 0;
+        int itemPathDist    = 0;
         
         int itemFarestIndex = -1;
         
-        while (itemdat1 < arrSp2.Count - 1){
-            itemdat1          ++;
-            CellChecked itemNode1  = arrSp2 [itemdat1] as CellChecked;
+        while (itemIndex < arrSp2.Count - 1){
+            itemIndex         ++;
+            CellChecked itemNode1  = arrSp2 [itemIndex] as CellChecked;
             
             itemFarestIndex = -1;
 
-            for (int i = itemdat1 + 1 ; i < arrSp2.Count; i++){
+            for (int i = itemIndex + 1 ; i < arrSp2.Count; i++){
                 CellChecked itemNode2 = arrSp2 [i] as CellChecked;
                 if (map_get8_IsAdjacent (itemNode1.cellX,itemNode1.cellZ,itemNode2.cellX,itemNode2.cellZ) && 
                     map_get8_NearCountForSp2 (itemNode1.cellX,itemNode1.cellZ,itemNode2.cellX,itemNode2.cellZ) > 2  ){                      
                     // 1st distance
-                    itemRealDat   = calcDistance (itemNode1.cellX,itemNode1.cellZ,itemNode2.cellX,itemNode2.cellZ);
-                    itemSecondDat = 0;
-                    for (int j = itemdat1; j < i; j ++){
+                    itemDirectDist = calcDistance (itemNode1.cellX,itemNode1.cellZ,itemNode2.cellX,itemNode2.cellZ);
+                    itemPathDist   = 0;
+                    for (int j = itemIndex; j < i; j ++){
                         CellChecked itemNodeFirst   = arrSp2[j] as CellChecked;
                         CellChecked itemNodeSecond  = arrSp2[j+1] as CellChecked;
-                        itemSecondDat += calcDistance (itemNodeFirst.cellX,itemNodeFirst.cellZ, itemNodeSecond.cellX,itemNodeSecond.cellZ);
+                        itemPathDist += calcDistance (itemNodeFirst.cellX,itemNodeFirst.cellZ, itemNodeSecond.cellX,itemNodeSecond.cellZ);
                     }
                         
-                    if (itemRealDat < itemSecondDat){
+                    if (itemDirectDist < itemPathDist){
                         itemFarestIndex = i;
                     }
                 }
             }
             
             if (itemFarestIndex > -1){
-                itemArray.Add (arrSp2[itemdat1]);
-                itemdat1 = itemFarestIndex;
+                itemArray.Add (arrSp2[itemIndex]);
+                itemIndex = itemFarestIndex;
             }
-            itemArray.Add (arrSp2[itemdat1]);
+            itemArray.Add (arrSp2[itemIndex]);
         }
         
         
@@ -327,13 +327,13 @@ public class MapMain {
         
         if (  itemCore.isUnit (goItem)){
                  
-            int input1  = 1;
-            int input2  = 1;
-            if (goItem.transform.position.x < 0){input1 = -1;}
-            if (goItem.transform.position.z < 0){input2 = -1;}
+            int itemSignX  = 1;
+            int itemSignZ  = 1;
+            if (goItem.transform.position.x < 0){itemSignX = -1;}
+            if (goItem.transform.position.z < 0){itemSignZ = -1;}
             
-            goItem.GetComponent <mbvStUnit> ().ccvCellX = (int) Mathf.Floor (Mathf.Abs (goItem.transform.position.x)) * input1;
-            goItem.GetComponent <mbvStUnit> ().ccvCellZ= (int) Mathf.Floor (Mathf.Abs (goItem.transform.position.z)) * input2 ;
+            goItem.GetComponent <mbvStUnit> ().ccvCellX = (int) Mathf.Floor (Mathf.Abs (goItem.transform.position.x)) * itemSignX;
+            goItem.GetComponent <mbvStUnit> ().ccvCellZ= (int) Mathf.Floor (Mathf.Abs (goItem.transform.position.z)) * itemSignZ ;
         }
     }
     
@@ -625,9 +625,7 @@ public class MapMain {
     
     public int calcDistance(int x1, int y1, int x2, int y2){
         //Pythagorean theorem based method to calculate the distance between x1, y1 and x2, y2
-        int floatDistance; 
-        floatDistance = Mathf.FloorToInt( Mathf.Sqrt(Mathf.Pow(x1 - x2, 2) + Mathf.Pow(y1 - y2, 2)) ); 
-        return floatDistance;
+        return Mathf.FloorToInt( Mathf.Sqrt(Mathf.Pow(x1 - x2, 2) + Mathf.Pow(y1 - y2, 2)) ); 
     }
     
     
