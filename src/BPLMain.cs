@@ -95,7 +95,7 @@ public class BPLMain
             basePointLevel.ccvTrap1Count = getTrap1Count(ccvBasePointLevelId);
 
             // basePoints
-            int vvSEI = -1;
+            int vvSpGame1Index = -1;
             int vvBasePointArrLen = 3;
             if (basePointLevel.ccvBasePointLevelId > 4)
             {
@@ -104,7 +104,7 @@ public class BPLMain
             if (envNode.isSpGame1Exist)
             {
                 vvBasePointArrLen = vvBasePointArrLen + 1;
-                vvSEI = vvBasePointArrLen;
+                vvSpGame1Index = vvBasePointArrLen;
             }
             for (int k = 1; k <= vvBasePointArrLen; k++)
             {
@@ -116,7 +116,7 @@ public class BPLMain
                 {
                     vvIsDefault = true;
                 }
-                if (k == vvSEI)
+                if (k == vvSpGame1Index)
                 {
                     BasePointTypeId = UnitKinds.DRONE_1;
                     BasePointMaxUnitCount = 10;
@@ -331,13 +331,13 @@ public class BPLMain
 
     public BasePointLevel getBasePointLevelBySegs(int _SegX, int _SegZ)
     {
-        BasePointLevel ai;
+        BasePointLevel basePointLevel;
         for (int i = 0; i < scrCore.arrBasePointLevel.Count; i++)
         {
-            ai = scrCore.arrBasePointLevel[i] as BasePointLevel;
-            if (ai.ccvSegX == _SegX && ai.ccvSegZ == _SegZ)
+            basePointLevel = scrCore.arrBasePointLevel[i] as BasePointLevel;
+            if (basePointLevel.ccvSegX == _SegX && basePointLevel.ccvSegZ == _SegZ)
             {
-                return ai;
+                return basePointLevel;
             }
         }
         return null;
