@@ -89,7 +89,7 @@ public class GameTests
         Assert.Equal(new[] { 6, segZ + 2, 7, segZ + 4 }, new[] { level6.ccvBasePointLevelId, level6.ccvSegZ, level7.ccvBasePointLevelId, level7.ccvSegZ });
 
         BasePoint spBase = scrCore.theBPLMain.getBasePointBySpGame1(level6.ccvBasePointLevelId);
-        Assert.Equal(new[] { 6, 4, 10 }, new[] { spBase.ccvBasePointLevelId, spBase.ccvUnitKindId, spBase.maxUnitCount });
+        Assert.Equal(new[] { 6, UnitKinds.DRONE_1, 10 }, new[] { spBase.ccvBasePointLevelId, spBase.ccvUnitKindId, spBase.maxUnitCount });
         Assert.Equal(new Vector3(scrCore.theEnvMain.ccvSegWidth + 38, 0, level6.vecPos.z + 8), spBase.vecPos);
         Assert.Equal(0, countUnits(scrCore, st => st.ccvBasePointId == spBase.ccvBasePointId));
 
